@@ -24,6 +24,7 @@ namespace Fennerix.IO
 
         public CSVWriter(DataTable dt, bool header, bool quoteall) : this(header, quoteall)
         {
+            Write(dt);
         }
 
         public void Write(DataTable dt)
